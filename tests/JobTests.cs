@@ -120,7 +120,7 @@ public class JobTests
     public void Teleport()
     {
         Level();
-        Run("tool -1", "fire 700 330", "wait 10");
+        Run("tool -1", "fire 700 330", "wait 9", "jump");
         Transform shot = Shooter.activeProjectile.transform;
         Run("tp");
         Assert.Equal((Vector2)shot.position, At);
