@@ -41,7 +41,7 @@ namespace UnityEngine
         }
 
         // What Unity's scene loading does with the inspector: sets a field by name, private ones too.
-        public static T Set<T>(T target, params (string field, object value)[] values) where T : Object
+        public static void Set(Object target, params (string field, object value)[] values)
         {
             foreach ((string field, object value) in values)
             {
@@ -52,7 +52,6 @@ namespace UnityEngine
                 }
                 f.SetValue(target, value);
             }
-            return target;
         }
 
         public static void Frame()
