@@ -102,11 +102,11 @@ namespace UnityEngine
             return new RaycastHit2D();
         }
 
-        static Collider2D[] Colliders() => Engine.Live().SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.enabled).ToArray();
+        static Collider2D[] Colliders() => Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToArray();
 
         internal static void Step()
         {
-            foreach (Rigidbody2D body in Engine.Live().Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b != null && b.Free))
+            foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>().Where(b => b.Free))
             {
                 body.velocity += gravity * body.gravityScale * Time.deltaTime;
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
