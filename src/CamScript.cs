@@ -45,9 +45,10 @@ public class CamScript : MonoBehaviour
             instance = this;
         }
 
-        Player = GameObject.FindGameObjectWithTag("Player").transform;
-        if (Player != null)
+        GameObject playerObject = GameObject.FindGameObjectWithTag("Player");
+        if (playerObject != null)
         {
+            Player = playerObject.transform;
             PlayerRGB = Player.GetComponent<Rigidbody2D>();
         }
         else
@@ -69,7 +70,7 @@ public class CamScript : MonoBehaviour
         pos.z = ZAxis;
         pos += HandleEffects();
 
-        if (Target == Player)
+        if (Player != null && Target == Player)
         {
             // Leads the camera by one unit in the direction of travel; normalized, so speed does
             // not change the distance.
@@ -95,7 +96,7 @@ public class CamScript : MonoBehaviour
             min = activeZone.minOrthSize;
             max = activeZone.maxOrthSize;
         }
-        if (Target == Player)
+        if (Player != null && Target == Player)
         {
             desiredOrth = min;
 

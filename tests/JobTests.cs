@@ -214,6 +214,17 @@ public class JobTests
         Run("wait 300");
         Assert.True(Scenes.Cam.activeZone == null);
         Assert.Equal(1, Scenes.Cam.transform.position.y, 1);
+
+        // A scene with a camera and no player: Awake says so, and no frame fails.
+        Engine.Scenes["TitleScreen"] += () => new GameObject("Camera", typeof(CamScript), typeof(UnityEngine.Camera)).tag = "MainCamera";
+        System.IO.TextWriter console = System.Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        GameManager.instance.MoveTo("TitleScreen");
+        Run("wait 5");
+        System.Console.SetOut(console);
+        Assert.Contains("Could not find a player object", log.ToString());
+        Assert.DoesNotContain("error in", log.ToString());
     }
 
     [Fact]
