@@ -10,6 +10,8 @@ public class ElevatorScript : MonoBehaviour {
     
     public bool EnteranceElevator;
 
+    int inside;
+
     private void Update()
     {
         // Doors slide to ±2 local units when open and back to 0 when closed.
@@ -39,6 +41,7 @@ public class ElevatorScript : MonoBehaviour {
     {
         if (!EnteranceElevator)
         {
+            inside++;
             Open = true;
         }
     }
@@ -75,7 +78,8 @@ public class ElevatorScript : MonoBehaviour {
 
     public void OnTriggerExit2D(Collider2D other)
     {
-        if (!EnteranceElevator)
+        // Closes only when the last thing inside leaves.
+        if (!EnteranceElevator && --inside == 0)
         {
             Open = false;
         }
