@@ -42,8 +42,8 @@ public class Ammunition : Pickup
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Only consumed when the player's charge is not full.
-        if (!FindObjectOfType<PlayerShoot>().CanShoot)
+        // Only consumed by the player, when the charge is not full.
+        if (collision.tag == "Player" && !FindObjectOfType<PlayerShoot>().CanShoot)
         {
             FindObjectOfType<PlayerShoot>().Charge();
             GetComponent<Collider2D>().enabled = false;
