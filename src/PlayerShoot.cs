@@ -113,8 +113,7 @@ public class PlayerShoot : MonoBehaviour
     {
         Camera.main.GetComponent<CamScript>().ShakeScreen(shakeOnShoot * 10f, .15f, true);
         Instantiate(tpParticlesIn, transform.position, Quaternion.identity);
-        Transform projTransform = activeProjectile.transform;
-        transform.position = projTransform.position;
+        transform.position = activeProjectile.transform.position;
         Destroy(activeProjectile.gameObject);
         // Teleporting empties the charge; refill comes from the timer or a pickup.
         t = 0;
