@@ -74,14 +74,13 @@ public class LevelCompleteUI : MonoBehaviour
     IEnumerator ShowTextCRT(Text _t, string _line, float _time)
     {
         int curchar = 0;
-        string fullLine = _line;
         string currentString = string.Empty;
 
         bool flip = true;
         bool readingText = true;
         while (readingText)
         {
-            if (currentString.Length < fullLine.Length)
+            if (currentString.Length < _line.Length)
             {
                 // Alternating frames add one character, so the text reveals at half the frame
                 // rate.
@@ -90,13 +89,13 @@ public class LevelCompleteUI : MonoBehaviour
                 {
                     // Substring(0, curchar) shows one character fewer than curchar, and the first
                     // visible step is empty.
-                    currentString = fullLine.Substring(0, curchar);
+                    currentString = _line.Substring(0, curchar);
                     curchar++;
                     _t.text = currentString;
                 }
             }
 
-            if (currentString.Length == fullLine.Length)
+            if (currentString.Length == _line.Length)
             {
                 // After the full line shows, it holds for _time seconds. dTime is shared, so
                 // overlapping reveals would disturb each other.
