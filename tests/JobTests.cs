@@ -7,7 +7,7 @@ using Xunit;
 // The engine's singletons are static: the tests run one after another, each from a scene load.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of shared/JOBS.md, through the example's scenes, frames and commands.
+// One test a job of the game, through the example's scenes, frames and commands.
 public class JobTests
 {
     static GameObject Player => Scenes.Player;
